@@ -16,7 +16,7 @@ public class MiniMapKuai : MonoBehaviour {
     public Color uiColor = Color.white;
 
     void Start () {
-        if (MiniMap.single != null) {
+        if (MiniMap.single != null && inMiniMapUI == null) {
             MiniMap.single.AddMapKuai(this);
         }
     }
