@@ -345,7 +345,7 @@ namespace UnityEngine {
         }
 
         static Type FindType(string name) {
-            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == name);
+            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
         }
     }
 
