@@ -5,7 +5,7 @@
  * circle of radius range around center. While followPlayer is set, the map is shifted so the
  * Player point sits at its origin, and isAngleFollowPlayer turns center against the player's
  * heading. Tapping opens a larger draggable view through DOTween size and position tweens, and the
- * close button reverses them.
+ * close button reverses them and gives back both follow settings as they were before opening.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -64,6 +64,12 @@ public class MiniMap : MonoBehaviour,IPointerDownHandler {
     /// </summary>
     Vector2 oldPos = new Vector2();
     Vector2 oldSize = new Vector2();
+    /// <summary>
+    /// followPlayer and isAngleFollowPlayer as configured, captured in OpenBigMap so CloseBigMap
+    /// can restore them.
+    /// </summary>
+    bool oldFollowPlayer = false;
+    bool oldAngleFollowPlayer = false;
     bool isOpen = false;
     RectTransform rectTransform;
     void Awake() {
@@ -95,6 +101,8 @@ public class MiniMap : MonoBehaviour,IPointerDownHandler {
         closePanel.SetActive(true);
         openButton.SetActive(false);
         isOpen = true;
+        oldFollowPlayer = followPlayer;
+        oldAngleFollowPlayer = isAngleFollowPlayer;
         // Clearing this and zeroing center's rotation keeps the opened map unrotated, since
         // FreashPoints would otherwise turn it with the player again.
         isAngleFollowPlayer = false;
@@ -126,7 +134,7 @@ public class MiniMap : MonoBehaviour,IPointerDownHandler {
     public void CloseBigMap() {
         closePanel.SetActive(false);
         openButton.SetActive(true);
-        isAngleFollowPlayer = true;
+        isAngleFollowPlayer = oldAngleFollowPlayer;
         drager.enabled = false;
         isOpen = false;
 
@@ -137,7 +145,7 @@ public class MiniMap : MonoBehaviour,IPointerDownHandler {
         center.anchoredPosition = Vector2.zero;
         center.transform.eulerAngles = Vector3.zero;
 
-        followPlayer = true;
+        followPlayer = oldFollowPlayer;
         closeButton.gameObject.SetActive(false);
         TimeManager.scale = 1f;
     }

@@ -115,5 +115,11 @@ public class MiniMapTests {
         Host.Steps(6);
         Assert.Equal(new Vector2(200f, 200f), rect.sizeDelta);
         Assert.Equal(new Vector2(500f, -300f), rect.anchoredPosition);
+
+        mini.isAngleFollowPlayer = false;
+        mini.OnPointerDown(new PointerEventData());
+        mini.closeButton.onClick.Invoke();
+        Assert.True(mini.followPlayer);
+        Assert.False(mini.isAngleFollowPlayer);
     }
 }
