@@ -211,7 +211,7 @@ public class MiniMap : MonoBehaviour,IPointerDownHandler {
     public void RemovePoint(MiniMapPoint miniPoint) {
         for (int i=0;i<points.Count;i++) {
             if (points[i] == miniPoint) {
-                Destroy(points[i].inMiniMapUI);
+                Destroy(points[i].inMiniMapUI.gameObject);
                 points.RemoveAt(i);
             }
         }
