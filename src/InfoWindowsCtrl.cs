@@ -50,13 +50,13 @@ public class InfoWindowsCtrl : MonoBehaviour {
 	    InfoWindowsCtrl.sington.noFunction = nofunction;
         // Buttons are hidden by scaling them to zero: a tip shows only ok, otherwise yes and no.
         if (isTip) {
-            InfoWindowsCtrl.sington.ok.transform.localScale = new Vector3(1, 1, 1);
-            InfoWindowsCtrl.sington.yes.transform.localScale = new Vector3(0, 0, 0);
-            InfoWindowsCtrl.sington.no.transform.localScale = new Vector3(0, 0, 0);
+            InfoWindowsCtrl.sington.ok.transform.localScale = Vector3.one;
+            InfoWindowsCtrl.sington.yes.transform.localScale = Vector3.zero;
+            InfoWindowsCtrl.sington.no.transform.localScale = Vector3.zero;
         } else {
-            InfoWindowsCtrl.sington.ok.transform.localScale = new Vector3(0, 0, 0);
-            InfoWindowsCtrl.sington.yes.transform.localScale = new Vector3(1, 1, 1);
-            InfoWindowsCtrl.sington.no.transform.localScale = new Vector3(1, 1, 1);
+            InfoWindowsCtrl.sington.ok.transform.localScale = Vector3.zero;
+            InfoWindowsCtrl.sington.yes.transform.localScale = Vector3.one;
+            InfoWindowsCtrl.sington.no.transform.localScale = Vector3.one;
         }
 
 
